@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using Assets.Scenes.Bestiary.BestiaryManager_;
+
+
+namespace Assets.Scenes.Bestiary
+{
+
+    /// <summary>
+    /// Scene entry point for the bestiary: passes the list and info objects to BestiaryManager and
+    /// wires the filter field.
+    /// </summary>
+    public class BestiaryRoot : MonoBehaviour
+    {
+        public GameObject cardListContent;
+        public GameObject cardPreview;
+        public GameObject cardDescription;
+
+        public GameObject plantButton;
+        public GameObject undeadButton;
+
+        public GameObject filterInputField;
+
+
+        void Awake()
+        {
+            Dictionary<string, Dictionary<string, GameObject>> components = new Dictionary<string, Dictionary<string, GameObject>>();
+            Dictionary<string, GameObject> CardListRender_repo = new Dictionary<string, GameObject>();
+            CardListRender_repo.Add("cardListContent", cardListContent);
+            components.Add("CardListRender", CardListRender_repo);
+
+            Dictionary<string, GameObject> CardInforRender_repo = new Dictionary<string, GameObject>();
+            CardInforRender_repo.Add("cardPreview", cardPreview);
+            CardInforRender_repo.Add("cardDescription", cardDescription);
+            components.Add("CardInfoRender", CardInforRender_repo);
+
+            BestiaryManager.createObj(components);
+
+
+            // Runs on every edit, including the text being reset to empty by the faction buttons,
+            // which reapplies an empty filter.
+            filterInputField.GetComponent<InputField>().onValueChanged.AddListener(delegate { onFilterCards(); });
+        }
+
+        void onFilterCards()
+        {            
+            BestiaryManager.filterCardList(filterInputField.GetComponent<InputField>().text);
+        }
+
+        public void onClickPlantButton()
+        {
+            // The button's GameObject name is the deck key, so it must be exactly "plants" or
+            // "undead"; other names keep the current deck.
+            BestiaryManager.changeDeckToList(plantButton.name);
+
+            plantButton.GetComponent<Image>().color = Color.white;
+            undeadButton.GetComponent<Image>().color = Color.white;
+
+            // Both buttons are reset to white first so that only the pressed one stays
+            // highlighted.
+            plantButton.GetComponent<Image>().color = new Color32(240, 185, 55, 255);
+
+            filterInputField.GetComponent<InputField>().text = "";
+        }
+
+        public void onClickUndeadButton()
+        {
+            BestiaryManager.changeDeckToList(undeadButton.name);
+
+            plantButton.GetComponent<Image>().color = Color.white;
+            undeadButton.GetComponent<Image>().color = Color.white;
+
+            undeadButton.GetComponent<Image>().color = new Color32(240, 185, 55, 255);
+
+            filterInputField.GetComponent<InputField>().text = "";
+        }
+
+
+        public void onClickBackButton()
+        {
+            SceneManager.LoadScene("Scenes/MainMenu/MainMenu");
+
+        }
+    }
+}
+
+namespace Assets.Scenes.Bestiary.BestiaryManager_
+{ 
+    using System;
+    using System.Collections.Generic;
+
+    using Assets.Scenes.Bestiary.BestiaryManager_.VIEW;
+
+
+
+    /// <summary>
+    /// Static state for the bestiary scene; createObj must run before any other member.
+    /// </summary>
+    internal static class BestiaryManager
+    {
+        static BestiaryViewDistributor VIEW;
+
+
+        public static Guid selectedDeckId;
+        public static void createObj(Dictionary<string, Dictionary<string, GameObject>> components)
+        {
+            VIEW = new BestiaryViewDistributor(components);
+
+            // Plants is the default faction when the scene opens.
+            selectedDeckId = ClientMetadata.plantsGuid;
+            changeDeckToList("plants");
+        }
+
+        public static void showInfoByCardId(string cardId)
+        {
+            VIEW.cardInfoRender.clear();
+
+            // The Guid constructor throws if cardId is not valid Guid text.
+            Guid id = new Guid(cardId);
+
+            VIEW.cardInfoRender.fillInfoSide(selectedDeckId, id);
+        }
+
+        public static void changeDeckToList(string deckName)
+        {
+            // Unknown names still clear and re-render the currently selected deck.
+            if (deckName == null) return;
+
+            if (deckName == "plants") selectedDeckId = ClientMetadata.plantsGuid;
+            if (deckName == "undead") selectedDeckId = ClientMetadata.undeadGuid;
+
+            VIEW.cardListRender.clear();
+            VIEW.cardInfoRender.clear();
+
+            VIEW.cardListRender.render(selectedDeckId);
+        }
+
+        public static void filterCardList(string text)
+        {
+            VIEW.cardListRender.filterList(text);
+        }
+    }
+}
