@@ -93,6 +93,7 @@ namespace Assets.Scenes.Bestiary.BestiaryManager_
     using System.Collections.Generic;
 
     using Assets.Scenes.Bestiary.BestiaryManager_.VIEW;
+    using Kernel;
 
 
 
@@ -141,6 +142,130 @@ namespace Assets.Scenes.Bestiary.BestiaryManager_
         public static void filterCardList(string text)
         {
             VIEW.cardListRender.filterList(text);
+        }
+    }
+}
+
+
+namespace Assets.Scenes.Bestiary.BestiaryManager_.VIEW
+{
+    using System;
+    using System.Collections.Generic;
+
+    using UnityEngine.EventSystems;
+    using Kernel;
+    using Assets.Scripts.Utils.ManagerVisual_;
+
+    /// <summary>
+    /// Holder of the bestiary's two views. A missing group passes null to that view's constructor.
+    /// </summary>
+    public class BestiaryViewDistributor
+    {
+        public CardListRender cardListRender;
+        public CardInfoRender cardInfoRender;
+
+        public BestiaryViewDistributor(Dictionary<string, Dictionary<string, GameObject>> components)
+        {
+            Dictionary<string, GameObject> cardListRender_components = components.ContainsKey("CardListRender") ? components["CardListRender"] : null;
+            cardListRender = new CardListRender(cardListRender_components);
+
+            Dictionary<string, GameObject> cardInfoRender_components = components.ContainsKey("CardInfoRender") ? components["CardInfoRender"] : null;
+            cardInfoRender = new CardInfoRender(cardInfoRender_components);
+        }
+    }
+
+    /// <summary>
+    /// The list of a deck's cards. Each card's name is its card id in Guid text form.
+    /// </summary>
+    public class CardListRender
+    {
+        GameObject cardListContent;
+        CardFactory cardFactory;
+        List<GameObject> cards = new List<GameObject>();
+
+        public CardListRender(Dictionary<string, GameObject> components)
+        {
+            if (components == null) return;
+
+            cardListContent = components.ContainsKey("cardListContent") ? components["cardListContent"] : null;
+            cardFactory = new CardFactory(CardSide.face, 0.4f);
+        }
+
+        public void render(Guid deckId)
+        {
+            foreach (Guid cardId in ClientMetadata.getDeckByDeckId(deckId).cards.Keys)
+            {
+                GameObject spawned = cardFactory.getCardByCardInfo<Bestiary_ClickCard_BEHAVIOR>(deckId, cardId, cardId.ToString());
+                spawned.transform.SetParent(cardListContent.transform);
+                cards.Add(spawned);
+            }
+        }
+
+        /// <summary>
+        /// Keeps active the cards whose title contains the text, ignoring case; empty text keeps them all.
+        /// </summary>
+        public void filterList(string text)
+        {
+            foreach (GameObject card in cards)
+            {
+                string displayName = card.transform.Find("Title").GetComponent<Text>().text;
+                card.SetActive(displayName.Contains(text, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
+        public void clear()
+        {
+            foreach (GameObject card in cards)
+                UnityEngine.Object.Destroy(card);
+
+            cards.Clear();
+        }
+    }
+
+    /// <summary>
+    /// The info side: the chosen card enlarged, and its description.
+    /// </summary>
+    public class CardInfoRender
+    {
+        GameObject cardPreview;
+        GameObject cardDescription;
+        GameObject card;
+        CardFactory cardFactory;
+
+        public CardInfoRender(Dictionary<string, GameObject> components)
+        {
+            if (components == null) return;
+
+            cardPreview = components.ContainsKey("cardPreview") ? components["cardPreview"] : null;
+            cardDescription = components.ContainsKey("cardDescription") ? components["cardDescription"] : null;
+            cardFactory = new CardFactory(CardSide.face, 1f);
+        }
+
+        public void fillInfoSide(Guid deckId, Guid cardId)
+        {
+            card = cardFactory.getCardByCardInfo(deckId, cardId, cardId.ToString());
+            card.transform.SetParent(cardPreview.transform);
+
+            cardDescription.GetComponent<Text>().text = ClientMetadata.getDeckByDeckId(deckId).cards[cardId].getDescription();
+        }
+
+        public void clear()
+        {
+            if (card != null) UnityEngine.Object.Destroy(card);
+            card = null;
+
+            cardDescription.GetComponent<Text>().text = "";
+        }
+    }
+
+    /// <summary>
+    /// Attached to each card of the list: a click shows that card on the info side.
+    /// </summary>
+    public class Bestiary_ClickCard_BEHAVIOR : MonoBehaviour, IPointerClickHandler
+    {
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            BestiaryManager.showInfoByCardId(gameObject.name);
         }
     }
 }

@@ -98,7 +98,6 @@ namespace Assets.Scenes.DeckEditor
     namespace DeckEditor_Manager_
     {
         using Assets.Scenes.DeckEditor.DeckEditor_Manager_.VIEW;
-        using Assets.Scenes.DeckEditor.DeckEditor_Manager_.DECK;
         using UnityEngine.SceneManagement;
         using Kernel.Deck_;
         using Kernel;
@@ -713,6 +712,60 @@ namespace Assets.Scenes.DeckEditor
             void activePopUpMoreInfoCard()
             {
                 popUpMoreInfoCard.SetActive(true);
+            }
+        }
+
+        /// <summary>
+        /// The scene's two panels: the list of the player's decks, and the deck being built.
+        /// </summary>
+        public class DeckEditor_CanvasElements
+        {
+            GameObject selectDeckPanel;
+            GameObject viewCardDeckPanel;
+
+            public DeckEditor_CanvasElements(Dictionary<string, GameObject> prefabs)
+            {
+                if (prefabs == null) return;
+
+                selectDeckPanel = prefabs.ContainsKey("selectDeckPanel") ? prefabs["selectDeckPanel"] : null;
+                viewCardDeckPanel = prefabs.ContainsKey("viewCardDeckPanel") ? prefabs["viewCardDeckPanel"] : null;
+            }
+
+            public void editDeckMode()
+            {
+                selectDeckPanel.SetActive(false);
+                viewCardDeckPanel.SetActive(true);
+            }
+
+            public void selectDeckMode()
+            {
+                selectDeckPanel.SetActive(true);
+                viewCardDeckPanel.SetActive(false);
+            }
+        }
+
+        /// <summary>
+        /// Attached to each card of the browser, whose name is its card id. In edit mode a click adds the card
+        /// to the deck being built and hovering shows it enlarged; otherwise a click opens the pop-up.
+        /// </summary>
+        public class DeckEditor_ClickCard_BEHAVIOR : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
+        {
+            public void OnPointerClick(PointerEventData eventData)
+            {
+                Guid cardId = new Guid(gameObject.name);
+
+                if (DeckEditor_Manager.isEditDeckMode) DeckEditor_Manager.addCardDeck(cardId);
+                else DeckEditor_Manager.createWindowMoreInfoCard(cardId);
+            }
+
+            public void OnPointerEnter(PointerEventData eventData)
+            {
+                if (DeckEditor_Manager.isEditDeckMode) DeckEditor_Manager.createTemporaryMoreInfoCard(new Guid(gameObject.name));
+            }
+
+            public void OnPointerExit(PointerEventData eventData)
+            {
+                if (DeckEditor_Manager.isEditDeckMode) DeckEditor_Manager.dectroyMoreInfoCard();
             }
         }
     }
