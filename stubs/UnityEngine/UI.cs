@@ -65,7 +65,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>
         /// The scene last asked for; nothing is loaded here, so the host shows its name.
         /// </summary>
-        public static string loadedSceneName { get; private set; }
+        public static string loadedSceneName { get; set; }
 
         public static void LoadScene(string sceneName) => loadedSceneName = sceneName;
     }
