@@ -62,15 +62,22 @@ public class DeckEditorTests
     }
 
     [Fact]
-    public void TheModesSwapThePanels()
+    public void TheModesSwapThePanelsAndEachEditStartsAnEmptyDeck()
     {
         DeckEditor_Manager.switchToEditDeckMode();
+        click(card("Скелет"));
         Assert.False(scene["selectDeckPanel"].activeSelf);
         Assert.True(scene["viewCardDeckPanel"].activeSelf);
 
         DeckEditor_Manager.selectDeckMode();
         Assert.True(scene["selectDeckPanel"].activeSelf);
         Assert.False(scene["viewCardDeckPanel"].activeSelf);
+
+        DeckEditor_Manager.switchToEditDeckMode();
+        Assert.Empty(deckTiles());
+        Assert.Equal("0/30", countLabel.text);
+        Assert.Equal(0, bar("First"));
+        Assert.Equal("0", text(scene["infographicFirst"], "Count"));
     }
 
     [Fact]

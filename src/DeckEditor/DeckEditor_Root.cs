@@ -150,6 +150,7 @@ namespace Assets.Scenes.DeckEditor
             {
                 isEditDeckMode = true;
                 deckConfigurator.start();
+                VIEW.deckCards.clear();
                 VIEW.canvasElements.editDeckMode();
             }
 
@@ -317,9 +318,8 @@ namespace Assets.Scenes.DeckEditor
                 // Page order follows the key order of deck.cards.
                 cards = deck.cards.Keys.ToList<Guid>();
 
-                // Integer division plus one: 25 cards give 3 pages, 20 give 3 (the last page
-                // empty), 0 give 1.
-                int countPage = cards.Count / distance + 1;
+                // Rounded up: 25 cards give 3 pages, 20 give 2, 0 give 1.
+                int countPage = (cards.Count - 1) / distance + 1;
                 // Divides by the literal 10 rather than distance, so the two must stay equal for
                 // the page number to be right; start 20 gives page 3.
                 int currentPage = (start == 0) ? 1 : (start / 10 + 1);
@@ -449,6 +449,24 @@ namespace Assets.Scenes.DeckEditor
 
                 removeManageInfographics(cardId);
                 removeCardsCount();
+            }
+
+            /// <summary>
+            /// Empties the list, the count and the chart, for a deck started anew.
+            /// </summary>
+            public void clear()
+            {
+                removeAll();
+
+                cardsCountInDeck = 0;
+                countCards.transform.GetComponent<Text>().text = cardsCountInDeck + "/" + Constans.cardsCountInDeck;
+                countCards.transform.GetComponent<Text>().color = Color.yellow;
+
+                foreach (GameObject infographic in infographics.Values)
+                {
+                    infographic.transform.Find("Scale").gameObject.GetComponent<Slider>().value = 0;
+                    infographic.transform.Find("Count").gameObject.GetComponent<Text>().text = "0";
+                }
             }
 
             void renderCardTile(Dictionary<Guid, int> newDeck)
