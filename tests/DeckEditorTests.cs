@@ -152,7 +152,7 @@ public class DeckEditorTests
 
         exit(card("Гуль"));
         Assert.Empty(shown(scene["selectCardPanel"]));
-        DeckEditor_Manager.dectroyMoreInfoCard();
+        DeckEditor_Manager.destroyMoreInfoCard();
     }
 
     [Fact]

@@ -178,7 +178,7 @@ public static class SceneHost
         click(cards()[1]);
         showDeckEditor("leave edit mode and click the second card", scene);
 
-        DeckEditor_Manager.dectroyMoreInfoCard();
+        DeckEditor_Manager.destroyMoreInfoCard();
         scene["popUpMoreInfoCard"].SetActive(false);
         showDeckEditor("close the pop-up", scene);
 

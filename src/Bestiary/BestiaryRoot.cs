@@ -32,10 +32,10 @@ namespace Assets.Scenes.Bestiary
             CardListRender_repo.Add("cardListContent", cardListContent);
             components.Add("CardListRender", CardListRender_repo);
 
-            Dictionary<string, GameObject> CardInforRender_repo = new Dictionary<string, GameObject>();
-            CardInforRender_repo.Add("cardPreview", cardPreview);
-            CardInforRender_repo.Add("cardDescription", cardDescription);
-            components.Add("CardInfoRender", CardInforRender_repo);
+            Dictionary<string, GameObject> CardInfoRender_repo = new Dictionary<string, GameObject>();
+            CardInfoRender_repo.Add("cardPreview", cardPreview);
+            CardInfoRender_repo.Add("cardDescription", cardDescription);
+            components.Add("CardInfoRender", CardInfoRender_repo);
 
             BestiaryManager.createObj(components);
 

@@ -46,34 +46,32 @@ namespace Assets.Scenes.DeckEditor
             // Outer key selects the view ("decks", "cards", "moreInfoCard", "canvasElements",
             // "deckCards"), inner key selects the object inside it. Dictionary.Add throws on a
             // duplicate key, so each name may appear once per group.
-            Dictionary<string, Dictionary<string, GameObject>> prefabReporitory = new Dictionary<string, Dictionary<string, GameObject>>();
+            Dictionary<string, Dictionary<string, GameObject>> prefabRepository = new Dictionary<string, Dictionary<string, GameObject>>();
 
             Dictionary<string, GameObject> decks_repo = new Dictionary<string, GameObject>();
             decks_repo.Add("decksParent", decksContent);
             decks_repo.Add("decksDeckTemplate", decksTemplate);
-            prefabReporitory.Add("decks", decks_repo);
+            prefabRepository.Add("decks", decks_repo);
 
             Dictionary<string, GameObject> cards_repo = new Dictionary<string, GameObject>();
             cards_repo.Add("cardsParent", cardsContent);
             cards_repo.Add("pageText", pageText);
             cards_repo.Add("leftPageButton", leftPageButton);
             cards_repo.Add("rightPageButton", rightPageButton);
-            prefabReporitory.Add("cards", cards_repo);
+            prefabRepository.Add("cards", cards_repo);
 
             Dictionary<string, GameObject> moreInfoCard_repo = new Dictionary<string, GameObject>();
             moreInfoCard_repo.Add("popUpMoreInfoCard", popUpMoreInfoCard);
-            // The key must stay character-for-character identical to the one
-            // DeckEditor_MoreInfoCard looks up; a visually identical spelling with a different
-            // letter would miss.
-            moreInfoCard_repo.Add("cardСontainer", cardСontainer);
+            // The field keeps the name that the scene stores, spelt with a Cyrillic С.
+            moreInfoCard_repo.Add("cardContainer", cardСontainer);
             moreInfoCard_repo.Add("card", card);
             moreInfoCard_repo.Add("selectCardPanel", selectCardPanel);
-            prefabReporitory.Add("moreInfoCard", moreInfoCard_repo);
+            prefabRepository.Add("moreInfoCard", moreInfoCard_repo);
 
             Dictionary<string, GameObject> canvasElements = new Dictionary<string, GameObject>();
             canvasElements.Add("selectDeckPanel", selectDeckPanel);
             canvasElements.Add("viewCardDeckPanel", viewCardDeckPanel);
-            prefabReporitory.Add("canvasElements", canvasElements);
+            prefabRepository.Add("canvasElements", canvasElements);
 
             Dictionary<string, GameObject> deckCards_repo = new Dictionary<string, GameObject>();
             deckCards_repo.Add("cardTemplate", cardTemplate);
@@ -86,12 +84,12 @@ namespace Assets.Scenes.DeckEditor
             deckCards_repo.Add("infographicFifth", infographicFifth);
             deckCards_repo.Add("infographicSixth", infographicSixth);
             deckCards_repo.Add("infographicSeventh", infographicSeventh);
-            prefabReporitory.Add("deckCards", deckCards_repo);
+            prefabRepository.Add("deckCards", deckCards_repo);
             
 
             // Must run after every group is added, since the views read their objects once, in
             // their constructors.
-            DeckEditor_Manager.createObj(prefabReporitory);
+            DeckEditor_Manager.createObj(prefabRepository);
         }
     }
 
@@ -112,13 +110,13 @@ namespace Assets.Scenes.DeckEditor
             private static DeckEditor_ViewDistributor VIEW;
             private static DeckEditor_Manager_DeckConfigurator deckConfigurator;
 
-            public static void createObj(Dictionary<string, Dictionary<string, GameObject>> prefabReporitory)
+            public static void createObj(Dictionary<string, Dictionary<string, GameObject>> prefabRepository)
             {
                 // Edit mode starts off; deckConfigurator.newDeck stays null until
                 // switchToEditDeckMode calls start(), so addCardDeck or removeCardDeck before that
                 // would hit a null dictionary.
                 isEditDeckMode = false;
-                VIEW = new DeckEditor_ViewDistributor(prefabReporitory);
+                VIEW = new DeckEditor_ViewDistributor(prefabRepository);
                 deckConfigurator = new DeckEditor_Manager_DeckConfigurator();
 
                 VIEW.decks.render(ClientMetadata.userInfo.decks.value);
@@ -186,7 +184,7 @@ namespace Assets.Scenes.DeckEditor
                 VIEW.moreInfoCard.createTemporaryMoreInfoCard(cardId);
             }
 
-            public static void dectroyMoreInfoCard()
+            public static void destroyMoreInfoCard()
             {
                 VIEW.moreInfoCard.destroyMoreInfoCard();
             }
@@ -258,21 +256,21 @@ namespace Assets.Scenes.DeckEditor
             public DeckEditor_CanvasElements canvasElements;
             public DeckEditor_DeckCards deckCards;
 
-            public DeckEditor_ViewDistributor(Dictionary<string, Dictionary<string, GameObject>> prefabReporitory)
+            public DeckEditor_ViewDistributor(Dictionary<string, Dictionary<string, GameObject>> prefabRepository)
             {
-                Dictionary<string, GameObject> decks_prefabs = prefabReporitory.ContainsKey("decks") ? prefabReporitory["decks"] : null;
+                Dictionary<string, GameObject> decks_prefabs = prefabRepository.ContainsKey("decks") ? prefabRepository["decks"] : null;
                 decks = new DeckEditor_Decks(decks_prefabs);
 
-                Dictionary<string, GameObject> cards_prefabs = prefabReporitory.ContainsKey("cards") ? prefabReporitory["cards"] : null;
+                Dictionary<string, GameObject> cards_prefabs = prefabRepository.ContainsKey("cards") ? prefabRepository["cards"] : null;
                 cards = new DeckEditor_Cards(cards_prefabs);
 
-                Dictionary<string, GameObject> moreInfoCard_prefabs = prefabReporitory.ContainsKey("moreInfoCard") ? prefabReporitory["moreInfoCard"] : null;
+                Dictionary<string, GameObject> moreInfoCard_prefabs = prefabRepository.ContainsKey("moreInfoCard") ? prefabRepository["moreInfoCard"] : null;
                 moreInfoCard = new DeckEditor_MoreInfoCard(moreInfoCard_prefabs);
 
-                Dictionary<string, GameObject> canvasElements_prefabs = prefabReporitory.ContainsKey("canvasElements") ? prefabReporitory["canvasElements"] : null;
+                Dictionary<string, GameObject> canvasElements_prefabs = prefabRepository.ContainsKey("canvasElements") ? prefabRepository["canvasElements"] : null;
                 canvasElements = new DeckEditor_CanvasElements(canvasElements_prefabs);
 
-                Dictionary<string, GameObject> deckCards_prefabs = prefabReporitory.ContainsKey("deckCards") ? prefabReporitory["deckCards"] : null;
+                Dictionary<string, GameObject> deckCards_prefabs = prefabRepository.ContainsKey("deckCards") ? prefabRepository["deckCards"] : null;
                 deckCards = new DeckEditor_DeckCards(deckCards_prefabs);
             }
         }
@@ -663,7 +661,7 @@ namespace Assets.Scenes.DeckEditor
         public class DeckEditor_MoreInfoCard : MonoBehaviour
         {
             GameObject popUpMoreInfoCard;
-            GameObject cardСontainer;
+            GameObject cardContainer;
             GameObject card;
             GameObject selectCardPanel;
             CardFactory cardFactory;
@@ -673,7 +671,7 @@ namespace Assets.Scenes.DeckEditor
                 if (prefabs == null) return;
 
                 popUpMoreInfoCard = prefabs.ContainsKey("popUpMoreInfoCard") ? prefabs["popUpMoreInfoCard"] : null;
-                cardСontainer = prefabs.ContainsKey("cardСontainer") ? prefabs["cardСontainer"] : null;
+                cardContainer = prefabs.ContainsKey("cardContainer") ? prefabs["cardContainer"] : null;
                 card = prefabs.ContainsKey("card") ? prefabs["card"] : null;
                 selectCardPanel = prefabs.ContainsKey("selectCardPanel") ? prefabs["selectCardPanel"] : null;
 
@@ -684,7 +682,7 @@ namespace Assets.Scenes.DeckEditor
             {
                 activePopUpMoreInfoCard();
                 createInfoCard(cardId);
-                createMoreInfoCard(cardId, cardСontainer);
+                createMoreInfoCard(cardId, cardContainer);
             }
 
             public void createTemporaryMoreInfoCard(Guid cardId)
@@ -783,7 +781,7 @@ namespace Assets.Scenes.DeckEditor
 
             public void OnPointerExit(PointerEventData eventData)
             {
-                if (DeckEditor_Manager.isEditDeckMode) DeckEditor_Manager.dectroyMoreInfoCard();
+                if (DeckEditor_Manager.isEditDeckMode) DeckEditor_Manager.destroyMoreInfoCard();
             }
         }
     }
