@@ -318,9 +318,8 @@ namespace Assets.Scenes.DeckEditor
 
                 // Rounded up: 25 cards give 3 pages, 20 give 2, 0 give 1.
                 int countPage = (cards.Count - 1) / distance + 1;
-                // Divides by the literal 10 rather than distance, so the two must stay equal for
-                // the page number to be right; start 20 gives page 3.
-                int currentPage = (start == 0) ? 1 : (start / 10 + 1);
+                // Start 20 gives page 3.
+                int currentPage = (start == 0) ? 1 : (start / distance + 1);
 
                 renderPageText(currentPage, countPage);
                 changeVisibilityButtonPage(countPage, currentPage);
@@ -337,7 +336,7 @@ namespace Assets.Scenes.DeckEditor
 
                     GameObject spawned = cardFactory.getCardByCardInfo<DeckEditor_ClickCard_BEHAVIOR>(deck.info.getDeckId(), cardId, cardId.ToString());
 
-                    spawned.gameObject.transform.SetParent(parent.transform);
+                    spawned.transform.SetParent(parent.transform);
 
                     cardTiles.Add(spawned);
                 }
@@ -482,7 +481,7 @@ namespace Assets.Scenes.DeckEditor
                     Deck_Card deckCard = userDeck.cards.ContainsKey(cardId) ? userDeck.cards[cardId] : null;
 
                     GameObject spawned = getFilledCardTile(deckCard, newDeck[cardId]);
-                    spawned.gameObject.transform.SetParent(cardContentTile.transform);
+                    spawned.transform.SetParent(cardContentTile.transform);
                     cardTiles.Add(spawned);
                 }
             }
@@ -608,7 +607,7 @@ namespace Assets.Scenes.DeckEditor
                 {
                     // Parses the tile name, so every tile name must be a valid Guid string or the
                     // Guid constructor throws.
-                    bool isActive = (new Guid(deckTile.name) == deckId) ? true : false;             
+                    bool isActive = new Guid(deckTile.name) == deckId;
                     deckTile.transform.Find("Border").gameObject.SetActive(isActive);
                 }
             }
@@ -624,7 +623,7 @@ namespace Assets.Scenes.DeckEditor
                     Deck deckValue = decksByDeckId[decksKey];
 
                     GameObject spawned = getFilledDeckTemplate(deckValue);
-                    spawned.gameObject.transform.SetParent(parent.transform);
+                    spawned.transform.SetParent(parent.transform);
                     deckTiles.Add(spawned);
                 }
             }
@@ -696,7 +695,7 @@ namespace Assets.Scenes.DeckEditor
                 // Overwrites card without destroying the previous one, so only the newest enlarged
                 // card is removed by destroyMoreInfoCard.
                 card = cardFactory.getCardByCardInfo(ClientMetadata.undeadGuid, cardId, cardId.ToString());
-                card.gameObject.transform.SetParent(parent.transform);
+                card.transform.SetParent(parent.transform);
             }
 
             public void destroyMoreInfoCard()

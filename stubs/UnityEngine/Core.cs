@@ -45,7 +45,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
